@@ -1,0 +1,12 @@
+using UnityEngine;
+
+[System.Serializable]
+public class LoadingLevelGUI : MonoBehaviour {
+	
+	public LoadingLevelGUI (){
+	}
+	
+	public virtual void  Update (){
+	}
+	
+}
