@@ -24,7 +24,7 @@ public class SelectTown : MonoBehaviour
     private int selectedTown;
 
     /// <summary>
-    /// True only between touches; cleared when a touch begins in the middle band so its ending does
+    /// True only between touches; cleared when a touch moves in the middle band so its ending does
     /// not also count as a tap.
     /// </summary>
     private bool touchFlag = true;
@@ -200,9 +200,9 @@ public class SelectTown : MonoBehaviour
         // Handle swipes and taps
         if (Input.touchCount > 0)
         {
-            // A touch starting in the middle half of the screen height switches town; the switch
-            // happens on Began, so swipe direction does not matter.
-            if (Input.GetTouch(0).phase == TouchPhase.Began && touchFlag)
+            // A touch moving sideways in the middle half of the screen height switches town; the
+            // switch happens on Moved, and with two towns either direction toggles.
+            if (Input.GetTouch(0).phase == TouchPhase.Moved && touchFlag)
                 if (Input.GetTouch(0).position.y > Screen.height * .25f && Input.GetTouch(0).position.y < Screen.height * .75f)
                 {
                     touchFlag = false;

@@ -1,0 +1,51 @@
+// Test helper: a fresh engine and data folder, the example's level table, and its commands.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Game
+{
+	protected static void Start(string level, params string[] prefs)
+	{
+		Engine.Reset();
+		Levels.Register();
+		Application.platform = RuntimePlatform.LinuxPlayer;
+		Screen.width = 960; Screen.height = 640;
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "airrace-tests", Guid.NewGuid().ToString());
+		foreach (var p in prefs)
+		{
+			var kv = p.Split('=');
+			if (int.TryParse(kv[1], out var i)) PlayerPrefs.SetInt(kv[0], i);
+			else if (kv[1].EndsWith("f") && float.TryParse(kv[1].TrimEnd('f'), NumberStyles.Float, CultureInfo.InvariantCulture, out var f)) PlayerPrefs.SetFloat(kv[0], f);
+			else PlayerPrefs.SetString(kv[0], kv[1]);
+		}
+		Engine.LoadLevel(level);
+	}
+
+	protected static void Run(params string[] commands) { foreach (var c in commands) Host.Execute(c); }
+
+	protected static GUIItem Item(string kind, string styleOrText)
+	{
+		return GUI.LastPass.FirstOrDefault(i => i.kind.StartsWith(kind) && (i.style == styleOrText || i.text == styleOrText || i.texture == styleOrText));
+	}
+
+	/// <summary>Clicks the centre of the control drawn in the last pass, then runs a frame.</summary>
+	protected static void Click(string kind, string styleOrText)
+	{
+		var r = Item(kind, styleOrText).rect;
+		GUI.click = new Vector2(r.x + r.width / 2, r.y + r.height / 2);
+		Engine.Frame();
+	}
+
+	protected static bool Logged(string line) { return Engine.LogLines.Contains(line); }
+
+	/// <summary>A level load asked for: made, or refused as not in the build.</summary>
+	protected static bool Requested(string level) { return Logged("[load] " + level) || Logged("[level] " + level + " is not in the build"); }
+
+	protected static Transform Find(string name) { return Engine.Objects.First(o => o.name == name && o.activeInHierarchy).transform; }
+}
