@@ -11,7 +11,7 @@ public static class Levels
 		if (Engine.Levels.Count > 0) return;
 		Add("Login", () => Add<LoginForm>(new GameObject("LoginForm")));
 		Add("Registration", () => Add<RegistrationMenu>(new GameObject("RegistrationMenu")));
-		Add("Scoreboard", () => Add<Scoreboard>(new GameObject("Scoreboard"), s => s.scoreboard = new Texture2D(560, 500) { name = "scoreboard" }));
+		Add("Scoreboard", () => Add<Scoreboard>(new GameObject("Scoreboard"), s => s.scoreboard = new Texture2D(560, 420) { name = "scoreboard" }));
 		Add("MainMenu", MainMenu);
 		Add("TownChooser", () => Add<SelectTown>(new GameObject("SelectTown"), s => s.towns = Textures("town", 2)));
 		Add("Hangar", Hangar);

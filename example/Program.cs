@@ -55,7 +55,7 @@ public static class Host
 			case "click": GUI.click = new Vector2(F(w[1]), F(w[2])); break;
 			case "hold": GUI.hold = new Vector2(F(w[1]), F(w[2])); break;
 			case "release": GUI.hold = null; break;
-			case "type": GUI.typed = line.Substring(line.IndexOf("type") + 5); break;
+			case "type": GUI.typed = line.Length > 5 ? line.Substring(5) : ""; break;
 			case "touch":
 				Input.touches.Add(new Touch
 				{

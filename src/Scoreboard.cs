@@ -83,6 +83,8 @@ public class Scoreboard : MonoBehaviour
 					types[i] = temp[3];
 				if(i<9)
 					i++;
+				else
+					break;
 			}
 		}
 	}

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -54,6 +55,7 @@ namespace UnityEngine
 		public bool enabled;
 		public float rotation, alpha;
 		public Color color;
+		internal int field;
 
 		public override string ToString()
 		{
@@ -92,11 +94,13 @@ namespace UnityEngine
 			items = new List<GUIItem>();
 			enabled = true; matrix = Matrix4x4.identity; color = Color.white;
 			groups.Clear(); controlId = 0;
+			var hit = click == null ? null : LastPass.FirstOrDefault(i => i.field > 0 && i.enabled && i.rect.Contains(click.Value));
+			if (hit != null) focus = hit.field;
 		}
 		internal static void End()
 		{
 			LastPass = items;
-			click = null;
+			click = null; typed = null;
 		}
 
 		static Rect Place(Rect r)
@@ -154,6 +158,7 @@ namespace UnityEngine
 		{
 			int id = ++controlId;
 			var item = Record(kind, r, style, null);
+			item.field = id;
 			if (Clicked(item)) focus = id;
 			if (focus == id && typed != null) { text += typed; typed = null; }
 			item.text = mask == null ? text : new string(mask.Value, text.Length);
