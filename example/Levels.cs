@@ -15,6 +15,8 @@ public static class Levels
 		Add("MainMenu", MainMenu);
 		Add("TownChooser", () => Add<SelectTown>(new GameObject("SelectTown"), s => s.towns = Textures("town", 2)));
 		Add("Hangar", Hangar);
+		Add("Zadar", Race);
+		Add("Zagreb", Race);
 	}
 
 	static void Add(string name, Action build) { Engine.Levels.Add((name, build)); }
@@ -74,6 +76,100 @@ public static class Levels
 		Add<BackButton>(menu);
 		Add<TurnOnOff>(menu);
 		Music();
+	}
+
+	static void Box(GameObject go, Vector3 size, bool trigger)
+	{
+		Add<BoxCollider>(go, b => { b.size = size; b.isTrigger = trigger; });
+	}
+
+	static GameObject Trigger(string name, string tag, Vector3 center, Vector3 size)
+	{
+		var go = Obj(name, center);
+		go.tag = tag;
+		Box(go, size, true);
+		return go;
+	}
+
+	static GameObject Gate(string name, string tag, float z, GameObject track)
+	{
+		var gate = Trigger(name, tag, new Vector3(0, 30, z + 4), new Vector3(40, 40, 2));
+		Add<AirGateTag>(gate, g => g.trackObject = track);
+		Add<WinGate>(Trigger(name + "Win", "Untagged", new Vector3(0, 30, z), new Vector3(30, 30, 2)));
+		return gate;
+	}
+
+	/// <summary>A plane at (0,1,0) facing +z with its propeller, smoke, wheels and body, inactive until chosen.</summary>
+	static GameObject Plane<TControls>(string name, Action<TControls> set) where TControls : Component, new()
+	{
+		var plane = Obj(name, new Vector3(0, 1, 0));
+		Add<Rigidbody>(plane, r => r.mass = 1000);
+		Add(plane, set);
+		Add<AudioSource>(plane);
+		Add<SoundEffects>(plane, s =>
+		{
+			s.startEngine = Clip("startEngine", 2); s.stopEngine = Clip("stopEngine", 1);
+			s.engine = Clip("engine", 1); s.crashSound = Clip("crashSound", 2);
+		});
+		Add<Renderer>(plane);
+		Add<Propeller>(Obj("propeller", new Vector3(0, 1, 3), plane.transform));
+		var smoke = Obj("smoke", new Vector3(0, 1, -3), plane.transform);
+		Add<ParticleEmitter>(smoke);
+		Add<Smoke>(smoke);
+		var wheels = Obj("wheels", new Vector3(0, 0.4f, 0), plane.transform);
+		Box(wheels, new Vector3(2, 0.4f, 2), false);
+		Add<OnGround>(wheels);
+		var body = Obj("body", new Vector3(0, 1.6f, 0), plane.transform);
+		body.tag = "Body";
+		Box(body, new Vector3(2, 1, 6), false);
+		Add<Crash>(body);
+		plane.active = false;
+		return plane;
+	}
+
+	/// <summary>Runway A, the explosion prefab, the two planes with their chooser, the course when asked, MyGUI and the chase camera.</summary>
+	static GameObject Course<TControls>(Action<TControls> set, bool gates = true) where TControls : Component, new()
+	{
+		Trigger("runwayA", "runway", new Vector3(0, 0.5f, 250), new Vector3(40, 1, 600));
+		new GameObject("explosion").active = false;
+		var planes = new[] { Plane("tutorialPlane", set), Plane("plane", set) };
+		Add<AirplaneChooser>(new GameObject("AirplaneChooser"), a => a.airplanes = planes);
+		Transform yellow = null, red = null;
+		if (gates)
+		{
+			Trigger("runwayB", "runway", new Vector3(0, 0.5f, 2200), new Vector3(60, 1, 1400));
+			var track = new GameObject("Track");
+			var gate1 = Gate("gate1", "Next", 900, track);
+			var gate2 = Gate("gate2", "Untagged", 1300, track);
+			Add<Track>(track, t =>
+			{
+				t.figures = new[] { figure.YELLOW_GATE, figure.ROLL_R, figure.RED_GATE, figure.FINISH };
+				t.gate1 = gate1; t.gate2 = gate2;
+			});
+			yellow = gate1.transform; red = gate2.transform;
+		}
+		Add<MyGUI>(new GameObject("MyGUI"), g =>
+		{
+			g.figureTextures = Textures("figure", 11);
+			g.successTextures = Textures("success", 3);
+			g.subFigureTextures = Textures("subFigure", 6);
+			g.yellowGate = yellow; g.redGate = red;
+		});
+		Add<MyCameraFollow>(MainCamera(new Vector3(0, 4, -10)).gameObject);
+		var chosen = planes[Application.loadedLevelName.EndsWith("_Save") ? 0 : 1];
+		var side = Add<Camera>(Obj("Side Camera", new Vector3(35, 6, 0)));
+		if (Application.loadedLevelName.StartsWith("Zagreb")) Add<SideCameraZagreb>(side.gameObject, c => c.target = chosen.transform);
+		else Add<SideCameraZadar>(side.gameObject, c => c.target = chosen.transform);
+		return chosen;
+	}
+
+	static void Race()
+	{
+		var race = new GameObject("Race");
+		Add<TurnOnOff>(race);
+		if (Application.loadedLevelName == "Zadar") Add<SaveTime>(race);
+		Music();
+		Course<NewControls>(c => { c.constMaxSpeed = 50; c.explosion = Engine.Find("explosion"); });
 	}
 
 	static void Hangar()

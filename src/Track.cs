@@ -327,33 +327,33 @@ public class Track : MonoBehaviour {
 			subFigure = subFigureEnum.ROLL_L;
 			if(Forward())
 				figureStatus++;
-			if(LeftRoll())
+			if(!LeftRoll())
 				figureStatus = 0;
 			break;
 		case 1:
 			subFigure = subFigureEnum.ROLL_L;
 			if(Left())
 				figureStatus++;
-			if(LeftRoll())
+			if(!LeftRoll())
 				figureStatus = 0;
 			break;
 		case 2:
 			subFigure = subFigureEnum.ROLL_L;
 			if(Backward())
 				figureStatus++;
-			if(LeftRoll())
+			if(!LeftRoll())
 				figureStatus = 0;
 			break;
 		case 3:
 			subFigure = subFigureEnum.ROLL_L;
 			if(Right())
 				figureStatus++;
-			if(LeftRoll())
+			if(!LeftRoll())
 				succ = figureSuccess.FAIL;
 			break;
 		case 4:
 			subFigure = subFigureEnum.ROLL_L;
-			if(LeftRoll())
+			if(!LeftRoll())
 				succ = figureSuccess.FAIL;
 			if(Forward())
 				succ = figureSuccess.WIN;
@@ -372,33 +372,33 @@ public class Track : MonoBehaviour {
 			subFigure = subFigureEnum.ROLL_R;
 			if(Forward())
 				figureStatus++;
-			if(!LeftRoll())
+			if(LeftRoll())
 				figureStatus = 0;
 			break;
 		case 1:
 			subFigure = subFigureEnum.ROLL_R;
 			if(Right())
 				figureStatus++;
-			if(!LeftRoll())
+			if(LeftRoll())
 				figureStatus = 0;
 			break;
 		case 2:
 			subFigure = subFigureEnum.ROLL_R;
 			if(Backward())
 				figureStatus++;
-			if(!LeftRoll())
+			if(LeftRoll())
 				figureStatus = 0;
 			break;
 		case 3:
 			subFigure = subFigureEnum.ROLL_R;
 			if(Left())
 				figureStatus++;
-			if(!LeftRoll())
+			if(LeftRoll())
 				succ = figureSuccess.FAIL;
 			break;
 		case 4:
 			subFigure = subFigureEnum.ROLL_R;
-			if(!LeftRoll())
+			if(LeftRoll())
 				succ = figureSuccess.FAIL;
 			
 			if(Forward())

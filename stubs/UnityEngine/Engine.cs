@@ -43,12 +43,23 @@ namespace UnityEngine
 			return m;
 		}
 
-		static void Call(MonoBehaviour script, string name, object arg = null)
+		internal static bool Call(MonoBehaviour script, string name, object arg = null)
 		{
 			var m = Find(script.GetType(), name);
-			if (m == null) return;
-			var result = m.Invoke(script, m.GetParameters().Length == 0 ? null : new[] { arg });
-			if (result is IEnumerator e) script.StartCoroutine(e);
+			if (m == null) return false;
+			try
+			{
+				var result = m.Invoke(script, m.GetParameters().Length == 0 ? null : new[] { arg });
+				if (result is IEnumerator e) script.StartCoroutine(e);
+			}
+			catch (TargetInvocationException e) { Exception(e.InnerException, script, name); }
+			return true;
+		}
+
+		// As in Unity, a script's exception is logged and the frame goes on.
+		internal static void Exception(Exception e, MonoBehaviour script, string method)
+		{
+			Log("[exception] " + e.GetType().Name + ": " + e.Message + " in " + script.GetType().Name + "." + method);
 		}
 
 		static IEnumerable<MonoBehaviour> Scripts(bool enabledOnly = true)
@@ -208,7 +219,15 @@ namespace UnityEngine
 		internal bool Step()
 		{
 			frame = Engine.frameCount;
-			if (!routine.MoveNext()) return false;
+			try
+			{
+				if (!routine.MoveNext()) return false;
+			}
+			catch (Exception e)
+			{
+				Engine.Exception(e, owner, "coroutine");
+				return false;
+			}
 			if (routine.Current is WaitForSeconds w) resumeAt = Time.time + w.seconds;
 			return true;
 		}

@@ -90,14 +90,7 @@ namespace UnityEngine
 		{
 			bool received = false;
 			foreach (var script in components.OfType<MonoBehaviour>().ToList())
-			{
-				var m = Engine.Find(script.GetType(), method);
-				if (m == null) continue;
-				received = true;
-				var args = m.GetParameters().Length == 0 ? null : new[] { value };
-				var result = m.Invoke(script, args);
-				if (result is IEnumerator e) script.StartCoroutine(e);
-			}
+				received |= Engine.Call(script, method, value);
 			if (!received) Debug.Log("[error] SendMessage " + method + " has no receiver!");
 		}
 

@@ -108,10 +108,7 @@ namespace UnityEngine
 			if (rb != null && rb.gameObject != self.gameObject) targets.Add(rb.gameObject);
 			foreach (var go in targets)
 				foreach (var s in go.components.OfType<MonoBehaviour>().ToList())
-				{
-					var m = Engine.Find(s.GetType(), message);
-					if (m != null && s.enabled && go.activeInHierarchy) m.Invoke(s, new object[] { other });
-				}
+					if (s.enabled && go.activeInHierarchy) Engine.Call(s, message, other);
 		}
 	}
 
