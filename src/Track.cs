@@ -559,9 +559,10 @@ public class Track : MonoBehaviour {
 			break;
 		case 5:
 			subFigure = subFigureEnum.ROLL_R;
-			if(HalfRollToForward() == figureSuccess.WIN)
+			figureSuccess rollResult = HalfRollToForward();
+			if(rollResult == figureSuccess.WIN)
 				succ = figureSuccess.WIN;
-			else if (HalfRollToForward()==figureSuccess.FAIL 
+			else if (rollResult==figureSuccess.FAIL 
 			         || !Horizontal())
 				succ = figureSuccess.FAIL;
 			break;
@@ -631,9 +632,10 @@ public class Track : MonoBehaviour {
 			break;
 		case 6:
 			subFigure = subFigureEnum.ROLL_R;
-			if(HalfRollToForward() == figureSuccess.WIN)
+			figureSuccess rollResult = HalfRollToForward();
+			if(rollResult == figureSuccess.WIN)
 				succ = figureSuccess.WIN;
-			else if (HalfRollToForward()==figureSuccess.FAIL 
+			else if (rollResult==figureSuccess.FAIL 
 			         || !Dive())
 				succ = figureSuccess.FAIL;
 			break;
@@ -727,9 +729,10 @@ public class Track : MonoBehaviour {
 		case 8:
 			
 			subFigure = subFigureEnum.ROLL_R;
-			if(HalfRollToForward() == figureSuccess.WIN)
+			figureSuccess rollResult = HalfRollToForward();
+			if(rollResult == figureSuccess.WIN)
 				succ = figureSuccess.WIN;
-			else if ((!Dive() && !VerticalDive()) || HalfRollToForward()==figureSuccess.FAIL)
+			else if ((!Dive() && !VerticalDive()) || rollResult==figureSuccess.FAIL)
 				succ = figureSuccess.FAIL;
 			break;
 			
@@ -996,9 +999,10 @@ public class Track : MonoBehaviour {
 		case 6:
 			//DIVE
 			subFigure = subFigureEnum.ROLL_R;
-			if(HalfRollToForward() == figureSuccess.WIN)
+			figureSuccess rollResult = HalfRollToForward();
+			if(rollResult == figureSuccess.WIN)
 				figureStatus++;
-			else if (HalfRollToForward()==figureSuccess.FAIL
+			else if (rollResult==figureSuccess.FAIL
 			         || !Dive())
 				succ = figureSuccess.FAIL;
 			break;
@@ -1056,9 +1060,10 @@ public class Track : MonoBehaviour {
 		case 13:
 			//DIVE
 			subFigure = subFigureEnum.ROLL_R;
-			if(HalfRollToForward() == figureSuccess.WIN)
+			rollResult = HalfRollToForward();
+			if(rollResult == figureSuccess.WIN)
 				succ = figureSuccess.WIN;
-			else if (HalfRollToForward()==figureSuccess.FAIL
+			else if (rollResult==figureSuccess.FAIL
 			         || !Dive())
 				succ = figureSuccess.FAIL;
 			break;

@@ -34,9 +34,10 @@ public abstract class Game
 		return GUI.LastPass.FirstOrDefault(i => i.kind.StartsWith(kind) && (i.style == styleOrText || i.text == styleOrText || i.texture == styleOrText));
 	}
 
-	/// <summary>Clicks the centre of the control drawn in the last pass, then runs a frame.</summary>
+	/// <summary>Clicks the centre of the control drawn in the last pass (or the next, when the last lacks it), then runs a frame.</summary>
 	protected static void Click(string kind, string styleOrText)
 	{
+		if (Item(kind, styleOrText) == null) Engine.Frame();
 		var r = Item(kind, styleOrText).rect;
 		GUI.click = new Vector2(r.x + r.width / 2, r.y + r.height / 2);
 		Engine.Frame();
@@ -48,4 +49,39 @@ public abstract class Game
 	protected static bool Requested(string level) { return Logged("[load] " + level) || Logged("[level] " + level + " is not in the build"); }
 
 	protected static Transform Find(string name) { return Engine.Objects.First(o => o.name == name && o.activeInHierarchy).transform; }
+
+	/// <summary>A race level with the phone held flat (tilt 0 0 -1), as its controls are calibrated.</summary>
+	protected static void Race(string level, params string[] prefs)
+	{
+		Start(level, prefs);
+		Input.acceleration = new Vector3(0, 0, -1);
+		plane = Engine.Objects.First(o => o.name == (level.EndsWith("_Save") ? "tutorialPlane" : "plane")).transform;
+	}
+
+	protected static Transform plane;
+
+	/// <summary>Zadar with the plane high above the course, flown by hand instead of NewControls.</summary>
+	protected static void Airborne(params figure[] figures)
+	{
+		Race("Zadar");
+		if (figures.Length > 0) Engine.Find("Track").GetComponent<Track>().figures = figures.Concat(new[] { figure.NOTHING }).ToArray();
+		Engine.Frame();
+		plane.GetComponent<NewControls>().enabled = false;
+		plane.position = new Vector3(0, 300, 5000);
+	}
+
+	/// <summary>Each step: a pitch rate and a roll rate (rad/s, body axes) held for some frames at 50 m/s.</summary>
+	protected static void Fly(params float[] steps)
+	{
+		var body = plane.GetComponent<Rigidbody>();
+		for (int s = 0; s < steps.Length; s += 3)
+			for (int i = 0; i < steps[s + 2]; i++)
+			{
+				body.angularVelocity = plane.TransformDirection(new Vector3(steps[s], 0, steps[s + 1]));
+				body.velocity = plane.forward * 50;
+				Engine.Frame();
+			}
+		body.angularVelocity = Vector3.zero;
+		Engine.Frame();
+	}
 }

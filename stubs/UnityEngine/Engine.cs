@@ -105,13 +105,13 @@ namespace UnityEngine
 			pendingOperation = null;
 		}
 
-		/// <summary>Destroys every object, kept ones too, and clears time, input and the log: a fresh start.</summary>
+		/// <summary>Destroys every object, kept ones too, and clears input, the time scale and the log; game time runs on, as in one Unity session.</summary>
 		public static void Reset()
 		{
 			foreach (var go in objects.ToList()) DestroyNow(go);
 			coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); LogLines.Clear();
 			pendingLevel = null; pendingOperation = null; quit = false;
-			Time.timeScale = 1; Time.time = 0; frameCount = 0;
+			Time.timeScale = 1; frameCount = 0;
 			Input.Clear(); Input.acceleration = Vector3.zero; GUI.Clear();
 			Application.loadedLevelName = null;
 		}

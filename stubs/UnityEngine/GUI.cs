@@ -66,7 +66,7 @@ namespace UnityEngine
 			if (font != null) s += " font " + font;
 			if (on != null) s += on.Value ? " on" : " off";
 			if (!enabled) s += " disabled";
-			if (Math.Abs(rotation) > 0.01f) s += " rotation " + rotation.ToString("0.#", CultureInfo.InvariantCulture);
+			if (rotation > 0.01f && rotation < 359.99f) s += " rotation " + rotation.ToString("0.#", CultureInfo.InvariantCulture);
 			if (alpha != 1) s += " alpha " + alpha.ToString("0.##", CultureInfo.InvariantCulture);
 			if (kind == "Label" && color.r + color.g + color.b != 0 && color.r + color.g + color.b != 3) s += " color " + color;
 			return s;

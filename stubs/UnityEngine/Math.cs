@@ -211,7 +211,7 @@ namespace UnityEngine
 				m13 = a.m10 * b.m03 + a.m11 * b.m13 + a.m13
 			};
 		}
-		public float rotation { get { return Mathf.Atan2(m10, m00) * Mathf.Rad2Deg; } }
+		public float rotation { get { return (Mathf.Atan2(m10, m00) * Mathf.Rad2Deg + 360) % 360; } }
 	}
 
 	public struct Rect
