@@ -15,8 +15,13 @@ public static class Levels
 		Add("MainMenu", MainMenu);
 		Add("TownChooser", () => Add<SelectTown>(new GameObject("SelectTown"), s => s.towns = Textures("town", 2)));
 		Add("Hangar", Hangar);
-		Add("Zadar", Race);
-		Add("Zagreb", Race);
+		Add("Zadar", () => Race());
+		Add("Zagreb", () => Race());
+		Add("ZadarTutorial", Tutorial);
+		Add("ZagrebTutorial", Tutorial);
+		Add("ZadarTutorial_Save", Recorder);
+		Add("ZagrebTutorial_Save", Recorder);
+		Add("Replay", Replay);
 	}
 
 	static void Add(string name, Action build) { Engine.Levels.Add((name, build)); }
@@ -163,13 +168,54 @@ public static class Levels
 		return chosen;
 	}
 
-	static void Race()
+	static GameObject Race()
 	{
 		var race = new GameObject("Race");
 		Add<TurnOnOff>(race);
 		if (Application.loadedLevelName == "Zadar") Add<SaveTime>(race);
 		Music();
-		Course<NewControls>(c => { c.constMaxSpeed = 50; c.explosion = Engine.Find("explosion"); });
+		return Course<NewControls>(c => { c.constMaxSpeed = 50; c.explosion = Engine.Find("explosion"); });
+	}
+
+	/// <summary>The race with FileSaveTest on the chosen plane and a StartRecording trigger near the end of runway A.</summary>
+	static void Recorder()
+	{
+		Add<FileSaveTest>(Race());
+		Add<StartRecording>(Trigger("StartRecording", "Untagged", new Vector3(0, 0.5f, 500), new Vector3(40, 1, 100)));
+	}
+
+	static GameObject FileReader(string text)
+	{
+		var reader = new GameObject("FileRead");
+		Add<FileRead>(reader, f => f.figures = new TextAsset(text));
+		return reader;
+	}
+
+	static string Recording(string name)
+	{
+		return System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", name + ".txt"));
+	}
+
+	static void Tutorial()
+	{
+		FileReader(Recording(Application.loadedLevelName));
+		var plane = Obj("plane", new Vector3(0, 1, 0));
+		Add<Renderer>(plane);
+		Add<TutorialPlay>(plane);
+		Add<PropellerTutorial>(Obj("propeller", new Vector3(0, 1, 3), plane.transform));
+		Add<TutorialGUI>(new GameObject("TutorialGUI"), t => t.figureTextures = Textures("figure", 11));
+	}
+
+	/// <summary>The last recording (PlayerPrefs count) replayed through FileRead, and read back by FileReadTest.</summary>
+	static void Replay()
+	{
+		string last = PlayerPrefs.GetInt("count", 0).ToString();
+		string file = System.IO.Path.Combine(Application.persistentDataPath, "test" + last + ".txt");
+		var reader = FileReader(System.IO.File.Exists(file) ? System.IO.File.ReadAllText(file) : Recording("ZadarTutorial"));
+		var plane = Obj("plane", new Vector3(0, 1, 0));
+		Add<Renderer>(plane);
+		Add<TutorialPlayThe>(plane, t => t.fileReader = reader);
+		Add<FileReadTest>(new GameObject("FileReadTest"), f => f.fileNo = last);
 	}
 
 	static void Hangar()
