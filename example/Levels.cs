@@ -22,6 +22,15 @@ public static class Levels
 		Add("ZadarTutorial_Save", Recorder);
 		Add("ZagrebTutorial_Save", Recorder);
 		Add("Replay", Replay);
+		Add("Controls", () => { var t = Text("CalibrateText"); Bench<Controls>(c => c.CalibrateText = t); });
+		Add("Controls1", () => { var t = Text("CalibrateText"); Bench<Controls1>(c => c.CalibrateText = t); });
+		Add("NewControls1", () => { var t = Text("CalibrateText"); Bench<NewControls1>(c => { c.CalibrateText = t; c.maxSpeed = 50; }); });
+		Add("NewControls2", () =>
+		{
+			var t = Text("CalibrateText");
+			Bench<NewControls2>(c => { c.CalibrateText = t; c.maxSpeed = 50; c.explosion = Engine.Find("explosion"); });
+		});
+		Add("testControls", () => { Bench<testControls>(null); Add<test>(new GameObject("test")); });
 	}
 
 	static void Add(string name, Action build) { Engine.Levels.Add((name, build)); }
@@ -216,6 +225,23 @@ public static class Levels
 		Add<Renderer>(plane);
 		Add<TutorialPlayThe>(plane, t => t.fileReader = reader);
 		Add<FileReadTest>(new GameObject("FileReadTest"), f => f.fileNo = last);
+	}
+
+	static GUIText Text(string name) { return Add<GUIText>(new GameObject(name)); }
+
+	/// <summary>A bench level: the race's planes flown by an older controller, with the older gauges and helpers.</summary>
+	static void Bench<TControls>(Action<TControls> set) where TControls : Component, new()
+	{
+		var plane = Course(set, false);
+		Add<Explode>(plane, e => e.explosion = Engine.Find("explosion"));
+		Add<DebugData>(plane, d => d.text = Text("DebugData"));
+		Add<AltimeterGUI>(new GameObject("AltimeterGUI"), a => a.target = plane.transform);
+		Add<AltimeterGUI1>(new GameObject("AltimeterGUI1"), a => { a.target = plane.transform; a.x = 10; a.y = 150; });
+		Add<AirspeedGUI>(new GameObject("AirspeedGUI"), a => a.target = plane.transform);
+		var fps = new GameObject("fps");
+		Add<GUIText>(fps);
+		Add<fps>(fps);
+		Add<CustomFont>(new GameObject("CustomFont"), c => c.fonts = new[] { (Font)Resources.Load("gunplay32") });
 	}
 
 	static void Hangar()

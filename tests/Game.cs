@@ -54,6 +54,8 @@ public abstract class Game
 	protected static void Race(string level, params string[] prefs)
 	{
 		Start(level, prefs);
+		// The scripts' statics outlive level loads, as in Unity; each test starts as a fresh game would.
+		Global.crashFlag = Crash.triggered = Track.finishFlag = false;
 		Input.acceleration = new Vector3(0, 0, -1);
 		plane = Engine.Objects.First(o => o.name == (level.EndsWith("_Save") ? "tutorialPlane" : "plane")).transform;
 	}
