@@ -28,6 +28,11 @@ public class BenchTests : Game
 		Assert.Equal(1, Controls.speed, 3);
 		Run("tilt 0.5 0 -1", "frames 10");
 		Assert.InRange(plane.eulerAngles.x, 1, 90);
+		CrashSinksAndATouchRestartsInPlace();
+	}
+
+	static void CrashSinksAndATouchRestartsInPlace()
+	{
 		plane.position = new Vector3(0, -1, 1000);
 		Run("frames 2");
 		Assert.True(Global.crashFlag);
@@ -65,11 +70,7 @@ public class BenchTests : Game
 		Assert.InRange(Body.velocity.magnitude, 5, 50);
 		Run("tilt 0 0.3 -1", "frames 10");
 		Assert.InRange(plane.eulerAngles.z, 1, 90);
-		plane.position = new Vector3(0, -1, 1000);
-		Run("frames 1");
-		Touch("Began", 100, 1);
-		Assert.False(Global.crashFlag);
-		Assert.Equal(new Vector3(0, 1, 0), plane.position);
+		CrashSinksAndATouchRestartsInPlace();
 	}
 
 	[Fact]

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, Acceleration }
 
 	public class Rigidbody : Component
 	{
@@ -19,13 +19,12 @@ namespace UnityEngine
 
 		static Vector3 Scale(Vector3 v, ForceMode mode, float mass)
 		{
-			return mode == ForceMode.Force || mode == ForceMode.Impulse ? v / mass : v;
+			return (mode == ForceMode.Force ? v / mass : v) * Time.fixedDeltaTime;
 		}
-		static float Step(ForceMode mode) { return mode == ForceMode.Force || mode == ForceMode.Acceleration ? Time.fixedDeltaTime : 1; }
 
-		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) { force += Scale(f, mode, mass) * Step(mode); }
+		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) { force += Scale(f, mode, mass); }
 		public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) { AddForce(rotation * f, mode); }
-		public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { torque += Scale(t, mode, mass) * Step(mode); }
+		public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { torque += Scale(t, mode, mass); }
 		public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { AddTorque(rotation * t, mode); }
 		public void AddForceAtPosition(Vector3 f, Vector3 point, ForceMode mode = ForceMode.Force)
 		{

@@ -27,7 +27,6 @@ namespace UnityEngine
 			}
 			request = Send(message);
 		}
-		public WWW(string url) : this(url, null, null) { }
 
 		static async Task<(string, string)> Send(HttpRequestMessage message)
 		{
