@@ -62,17 +62,17 @@ namespace UnityEngine
 			Log("[exception] " + e.GetType().Name + ": " + e.Message + " in " + script.GetType().Name + "." + method);
 		}
 
-		static IEnumerable<MonoBehaviour> Scripts(bool enabledOnly = true)
+		// Checked as each script is reached, so one that an earlier call destroyed or disabled is passed over.
+		static IEnumerable<MonoBehaviour> Scripts()
 		{
 			foreach (var go in objects.ToList())
 				foreach (var s in go.components.OfType<MonoBehaviour>().ToList())
-					if (!s.destroyed && go.activeInHierarchy && (s.enabled || !enabledOnly)) yield return s;
+					if (!s.destroyed && go.activeInHierarchy && s.enabled) yield return s;
 		}
 
 		static void Broadcast(string name, object arg = null)
 		{
-			foreach (var s in Scripts())
-				if (!s.destroyed && s.gameObject.activeInHierarchy && s.enabled) Call(s, name, arg);
+			foreach (var s in Scripts()) Call(s, name, arg);
 		}
 
 		// Awake for each script of an object that has become active; held back while a level is built.
@@ -147,7 +147,7 @@ namespace UnityEngine
 			Time.frameDelta = Time.fixedDeltaTime * Time.timeScale;
 			Time.time += Time.frameDelta;
 			foreach (var s in Scripts())
-				if (!s.started && !s.destroyed) { s.started = true; Call(s, "Start"); }
+				if (!s.started) { s.started = true; Call(s, "Start"); }
 			if (Time.timeScale > 0)
 			{
 				Time.inFixed = true;

@@ -125,7 +125,11 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static void BeginGroup(Rect r) { groups.Push(new Vector2(Place(r).x, Place(r).y)); }
+		public static void BeginGroup(Rect r)
+		{
+			var placed = Place(r);
+			groups.Push(new Vector2(placed.x, placed.y));
+		}
 		public static void EndGroup() { groups.Pop(); }
 		public static void Label(Rect r, string text, GUIStyle style) { Record("Label", r, style, text); }
 		public static void DrawTexture(Rect r, Texture texture) { DrawTexture(r, texture, ScaleMode.StretchToFill); }
