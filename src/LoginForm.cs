@@ -96,9 +96,10 @@ public class LoginForm : MonoBehaviour
 
     public virtual IEnumerator Login()
     {
-        string registration_url = "http://www.game-portal.example/game/login.php?username=" + WWW.EscapeURL(username) + "&password=" + WWW.EscapeURL(password);
+        string registration_url = "http://www.game-portal.example/game/login.php?username=" + WWW.EscapeURL(username);
         WWWForm form = new WWWForm();
         form.AddField("name", "value");
+        form.AddField("password", password);
 
         Hashtable headers = form.headers;
         byte[] rawData = form.data;

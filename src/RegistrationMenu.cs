@@ -100,9 +100,10 @@ public class RegistrationMenu : MonoBehaviour
 	
 	public virtual IEnumerator Register ()
 	{
-		string registration_url = "http://www.game-server.example/game/register_user.php?username=" + WWW.EscapeURL(username) +"&password=" +WWW.EscapeURL(password);
+		string registration_url = "http://www.game-server.example/game/register_user.php?username=" + WWW.EscapeURL(username);
 		WWWForm form = new WWWForm ();
 		form.AddField ("name", "value");
+		form.AddField ("password", password);
   		Hashtable headers = form.headers;
   		byte[] rawData = form.data;
   		headers["Authorization"] = "Basic " +  Convert.ToBase64String (Encoding.ASCII.GetBytes ("API_USER:API_PASSWORD"));

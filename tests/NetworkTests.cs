@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -11,6 +12,7 @@ public class NetworkTests : Game
 {
 	static WebApplication server;
 	static int port;
+	static readonly List<string> queries = new List<string>();
 
 	// The game-server stand-in on a loopback port; the game reaches it as its proxy.
 	static void ServerUp()
@@ -25,6 +27,7 @@ public class NetworkTests : Game
 			HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
 		}
 		server = GameServer.Create(new[] { "--urls", "http://127.0.0.1:" + port, "--Logging:LogLevel:Default=Warning" });
+		server.Use((context, next) => { queries.Add(context.Request.QueryString.Value); return next(context); });
 		server.StartAsync().Wait();
 	}
 
@@ -96,6 +99,7 @@ public class NetworkTests : Game
 		Engine.Frame();
 		Assert.Equal(name, PlayerPrefs.GetString("username"));
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.DoesNotContain(queries, q => q.Contains("secret"));
 		Run("level Login", "frames 1");
 		Click("Button", "register");
 		Assert.Equal("Registration", Application.loadedLevelName);

@@ -1,7 +1,7 @@
 // Stand-in for the game's server (login, register_user and scoreboard pages), answering any host name,
 // so that the game reaches it through the http_proxy setting with its addresses as they are.
-// Users are kept in memory while it runs; the scoreboard is the lines of scoreboard.txt
-// (position<TAB>name<TAB>milliseconds[<TAB>type]).
+// Users (the name in the query, the password in the POST form) are kept in memory while it runs;
+// the scoreboard is the lines of scoreboard.txt (position<TAB>name<TAB>milliseconds[<TAB>type]).
 using System.Collections.Concurrent;
 using Microsoft.AspNetCore.Mvc;
 
@@ -12,10 +12,10 @@ public static class GameServer
 		var app = WebApplication.Create(args);
 		var users = new ConcurrentDictionary<string, string>();
 		var methods = new[] { "GET", "POST" };
-		app.MapMethods("/game/register_user.php", methods, ([FromQuery] string? username, [FromQuery] string? password) =>
-			users.TryAdd(username ?? "", password ?? "") ? "<user inserted>" : "<user taken>");
-		app.MapMethods("/game/login.php", methods, ([FromQuery] string? username, [FromQuery] string? password) =>
-			users.TryGetValue(username ?? "", out var known) && known == (password ?? "") ? "<login ok>" : "<login failed>");
+		app.MapMethods("/game/register_user.php", methods, ([FromQuery] string? username, [FromForm] string? password) =>
+			users.TryAdd(username ?? "", password ?? "") ? "<user inserted>" : "<user taken>").DisableAntiforgery();
+		app.MapMethods("/game/login.php", methods, ([FromQuery] string? username, [FromForm] string? password) =>
+			users.TryGetValue(username ?? "", out var known) && known == (password ?? "") ? "<login ok>" : "<login failed>").DisableAntiforgery();
 		app.MapMethods("/game/scoreboard.php", methods, () =>
 			File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scoreboard.txt")));
 		return app;
