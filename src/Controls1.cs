@@ -89,8 +89,8 @@ public class Controls1 : MonoBehaviour {
 			}
 		}
 		
-		// maxSpeed only stops extra thrust; speed is still carried forward by LateUpdate.
-		if(speed < maxSpeed)
+		// maxSpeed only stops extra thrust, not braking; speed is still carried forward by LateUpdate.
+		if(speed < maxSpeed || throttle < 0)
 			rigidbody.AddRelativeForce(Vector3.forward * 10000 * throttle);
 		
 		if(inputHorizontal<-0.1f)

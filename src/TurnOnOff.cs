@@ -9,7 +9,7 @@ public class TurnOnOff : MonoBehaviour {
 	
 	/// <summary>
 	/// androidHelper is created only on Android, and every call through it is guarded by the same
-	/// platform check.
+	/// platform check; focus and destroy also wait for Start to have created it.
 	/// </summary>
 	public virtual void  Start() {
 		
@@ -30,7 +30,7 @@ public class TurnOnOff : MonoBehaviour {
 	/// Ads are shown while the app has focus and hidden or torn down when it loses focus.
 	/// </summary>
 	public virtual void  OnApplicationFocus(bool focus) {
-		if(Application.platform == RuntimePlatform.Android)
+		if(Application.platform == RuntimePlatform.Android && androidHelper != null)
 		{
 			if(focus)
 				androidHelper.CallStatic("TurnOn");
@@ -48,7 +48,7 @@ public class TurnOnOff : MonoBehaviour {
 	
 	//turning off ads
 	public virtual void  OnDestroy() {
-		if(Application.platform == RuntimePlatform.Android)
+		if(Application.platform == RuntimePlatform.Android && androidHelper != null)
 			androidHelper.CallStatic("TurnOff");
 		else if(Application.platform == RuntimePlatform.IPhonePlayer)
 			AdMob.Destroy();

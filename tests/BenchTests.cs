@@ -57,6 +57,9 @@ public class BenchTests : Game
 		Run("frames 1");
 		Touch("Stationary", 800, 3);
 		Assert.True(Body.velocity.z > 0);
+		Body.velocity = plane.forward * 101;
+		Touch("Stationary", 100, 5);
+		Assert.InRange(Body.velocity.magnitude, 99, 100.5);
 	}
 
 	[Fact]

@@ -58,7 +58,8 @@ public class MenuTests : Game
 	{
 		const string helper = "[ad] com.talvidex.adriaairrace.UnityHelper.";
 		Start("MainMenu", "version=1");
-		Run("platform Android", "frames 800", "focus off", "focus on", "level TownChooser");
+		Run("platform Android", "focus on", "frames 800", "focus off", "focus on", "level TownChooser");
+		Assert.DoesNotContain(Engine.LogLines, l => l.StartsWith("[exception]"));
 		Assert.Equal(new[] { "TurnOn", "RefreshAd", "RefreshAd", "TurnOff", "TurnOn", "TurnOff" },
 			Engine.LogLines.Where(l => l.StartsWith(helper)).Select(l => l.Substring(helper.Length)));
 		Start("MainMenu", "version=1");
