@@ -100,9 +100,8 @@ public class NewControls : MonoBehaviour
 			else
 			{
 				kVertical = Mathf.Sign(inputVertical) * Mathf.Pow(inputVertical, 2) * 5;
-				// This clamps the raw inputVertical, so the squared value from the line above is
-				// thrown away.
-				kVertical = Mathf.Clamp(inputVertical, -0.4f, 0.4f);
+				// The squared response is clamped too; tilts of about 0.28 or more give 0.4.
+				kVertical = Mathf.Clamp(kVertical, -0.4f, 0.4f);
 			}
 			
 			if (OnGround.triggered)

@@ -137,6 +137,7 @@ public class Track : MonoBehaviour {
 	/// </summary>
 	public virtual void  Fail() {
 		figureStatus = 0;
+		rollStatus = 0;
 		success = false;
 		startTime -= 25;
 		penal += 25;
@@ -646,7 +647,8 @@ public class Track : MonoBehaviour {
 	//HUMPTY DUMPTY
 	public virtual IEnumerator HumptyDumptyHelper() {
 		yield return new WaitForSeconds(2.0f);
-		figureStatus++;
+		if(figureStatus == 4)
+			figureStatus++;
 	}
 	
 	public virtual figureSuccess HumptyDumpty() {
@@ -688,9 +690,11 @@ public class Track : MonoBehaviour {
 			// rise is confirmed.
 			if(!VerticalRise() && !Rise())
 				figureStatus = 0;
-			
-			StartCoroutine(HumptyDumptyHelper());
-			figureStatus++;
+			else
+			{
+				StartCoroutine(HumptyDumptyHelper());
+				figureStatus++;
+			}
 			
 			break;
 		case 4:
@@ -778,8 +782,8 @@ public class Track : MonoBehaviour {
 			subFigure = subFigureEnum.SMALL;
 			if(!VerticalRise() && !Rise())
 				figureStatus = 0;
-			
-			figureStatus++;
+			else
+				figureStatus++;
 			break;
 		case 4:
 			//WAIT
@@ -837,11 +841,13 @@ public class Track : MonoBehaviour {
 			subFigure = subFigureEnum.SMALL;
 			if(!VerticalRise() && !Rise())
 				figureStatus = 0;
-			
-			// The wing's right vector is recorded at the vertical, and the next step needs it to
-			// turn more than 160 degrees. That is about a half roll around the vertical line.
-			rotationAngle = airplane.transform.right;
-			figureStatus++;
+			else
+			{
+				// The wing's right vector is recorded at the vertical, and the next step needs it to
+				// turn more than 160 degrees. That is about a half roll around the vertical line.
+				rotationAngle = airplane.transform.right;
+				figureStatus++;
+			}
 			
 			break;
 		case 4:
