@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 /// <summary>
@@ -150,7 +149,7 @@ public class MyGUI : MonoBehaviour
 		startArrowH *= ratH;
 		startArrowW *= ratH;
 		// Sound defaults to on. Any stored value other than "on" means off.
-		sound = (PlayerPrefs.GetString("sound", "on") == "on" ? 1 : 0) != 0;
+		sound = PlayerPrefs.GetString("sound", "on") == "on";
 		if (sound)
 		{
 			target.SendMessage("turnOnSound");
@@ -159,7 +158,7 @@ public class MyGUI : MonoBehaviour
 		{
 			target.SendMessage("turnOffSound");
 		}
-		music = (PlayerPrefs.GetString("music", "on") == "on" ? 1 : 0) != 0;
+		music = PlayerPrefs.GetString("music", "on") == "on";
 	}
 
 	public virtual void Update()
@@ -171,13 +170,13 @@ public class MyGUI : MonoBehaviour
 		// A timer of 125.37 gives minutes 2 and seconds 5.37, shown as 05.37.
 		int minutes = (int)(Track.timer / 60);
 		float seconds = Track.timer % 60;
-		timeString = RuntimeServices.op_Addition(RuntimeServices.op_Addition(minutes.ToString("00."), ":"), seconds.ToString("00.00"));
+		timeString = minutes.ToString("00.") + ":" + seconds.ToString("00.00");
 		Vector3 angularSpeedLocal = target.transform.InverseTransformDirection(target.GetComponent<Rigidbody>().angularVelocity);
 		// Rough G estimate: pitch rate times 7 (negated so pulling the nose up adds G), plus up.y
 		// for gravity, plus half the absolute yaw rate. Level steady flight gives 1.0, inverted
 		// steady flight gives -1.0.
-		float GG = -angularSpeedLocal.x * 7 + target.transform.up.y + Mathf.Abs(angularSpeedLocal.z / 2);
-		GString = GG.ToString("0.0");
+		float gForce = -angularSpeedLocal.x * 7 + target.transform.up.y + Mathf.Abs(angularSpeedLocal.z / 2);
+		GString = gForce.ToString("0.0");
 		// Throttle is all or nothing: 100 while the toggle is on, otherwise 0.
 		Global.throttle = throttleToggle ? 100 : 0;
 	}
@@ -191,7 +190,7 @@ public class MyGUI : MonoBehaviour
 		GUI.EndGroup();
 		// Saving and restoring GUI.matrix keeps each rotation on its own needle. Without the
 		// restore, every later draw would be rotated too.
-		Matrix4x4 matrix_ = GUI.matrix;
+		Matrix4x4 savedMatrix = GUI.matrix;
 		// The big needle turns once per 100 ft and the small one once per 1000 ft. At 250 ft the
 		// big needle is at 900 degrees (shown as 180) and the small one at 90.
 		float angle1 = flightHeight * 360 / 100;
@@ -199,21 +198,21 @@ public class MyGUI : MonoBehaviour
 		GUIUtility.RotateAroundPivot(angle1, pivotPoint);
 		Rect bigGaugePosition = new Rect(10, 10, instrumentSize, instrumentSize);
 		GUI.DrawTexture(bigGaugePosition, altitudeBigGaugeTexture, ScaleMode.ScaleToFit);
-		GUI.matrix = matrix_;
-		matrix_ = GUI.matrix;
+		GUI.matrix = savedMatrix;
+		savedMatrix = GUI.matrix;
 		float angle2 = flightHeight * 36 / 100;
 		pivotPoint = new Vector2((10 + instrumentSize / 2), (10 + instrumentSize / 2));
 		GUIUtility.RotateAroundPivot(angle2, pivotPoint);
 		Rect smallGaugePosition = new Rect(10, 10, instrumentSize, instrumentSize);
 		GUI.DrawTexture(smallGaugePosition, altitudeSmallGaugeTexture, ScaleMode.ScaleToFit);
-		GUI.matrix = matrix_;
+		GUI.matrix = savedMatrix;
 		GUI.DrawTexture(new Rect(10, 10, instrumentSize, instrumentSize), altitudeTopTexture);
 		GUI.BeginGroup(new Rect((Screen.width - 10) - airspeedWidth, 10, airspeedWidth, instrumentSize));
 		GUI.DrawTexture(new Rect(0, 0, airspeedWidth, instrumentSize), airSpeedTexture);
 		GUI.Label(new Rect(airspeedTextOffsetWidth, airspeedTextOffsetHeight, instrumentTextWidth, instrumentTextHeight), (flightSpeed * 4.2f).ToString("000"), textGUIStyle);
 		GUI.Label(new Rect(GTextOffsetWidth, GTextOffsetHeight, instrumentTextWidth, instrumentTextHeight), GString, textGUIStyle);
 		GUI.EndGroup();
-		matrix_ = GUI.matrix;
+		savedMatrix = GUI.matrix;
 		// The needle rests at 55 degrees and gains 5 degrees per m/s. It hits its 310 degree stop
 		// at 51 m/s.
 		float angle3 = Mathf.Clamp((55 + flightSpeed * 5), 55f, 310f);
@@ -221,7 +220,7 @@ public class MyGUI : MonoBehaviour
 		GUIUtility.RotateAroundPivot(angle3, pivotPoint);
 		Rect airSpeedPosition = new Rect(((Screen.width - 10) - instrumentSize), 10, instrumentSize, instrumentSize);
 		GUI.DrawTexture(airSpeedPosition, airSpeedGaugeTexture, ScaleMode.ScaleToFit);
-		GUI.matrix = matrix_;
+		GUI.matrix = savedMatrix;
 		GUI.DrawTexture(new Rect(((Screen.width - 10) - instrumentSize), 10, instrumentSize, instrumentSize), airSpeedTopTexure);
 		// While paused, crashed or finished, throttle and pedals are still drawn but ignore input.
 		// GUI.enabled is turned back on before the menus so their buttons respond.
@@ -301,7 +300,7 @@ public class MyGUI : MonoBehaviour
 				Time.timeScale = 1f;
 				pause = false;
 				// The tutorial scene is named after the current scene with "Tutorial" appended.
-				StartCoroutine(asyncLoadLevel(RuntimeServices.op_Addition(Application.loadedLevelName, "Tutorial")));
+				StartCoroutine(asyncLoadLevel(Application.loadedLevelName + "Tutorial"));
 			}
 			if (GUI.Button(new Rect(0, (Screen.height - resumeExitHeight) - 5, resumeExitWidth, resumeExitHeight), string.Empty, exitGUIStyle))
 			{
@@ -333,7 +332,7 @@ public class MyGUI : MonoBehaviour
 				if (Track.finishFlag)
 				{
 					GUI.DrawTexture(new Rect(0, Screen.height - oldInGameMenuSize, Screen.width, oldInGameMenuSize), finishTexture);
-					GUI.Label(new Rect(0, Screen.height - oldInGameMenuSize, Screen.width, oldInGameMenuSize), RuntimeServices.op_Addition(RuntimeServices.op_Addition(timeString, "\nPenal: +"), Track.penal.ToString()), scoreGUIStyle);
+					GUI.Label(new Rect(0, Screen.height - oldInGameMenuSize, Screen.width, oldInGameMenuSize), timeString + "\nPenal: +" + Track.penal.ToString(), scoreGUIStyle);
 					if (GUI.Button(new Rect(0, (Screen.height - resumeExitHeight) - 5, resumeExitWidth, resumeExitHeight), string.Empty, retryGUIStyle))
 					{
 						// The best time is saved only in tournament mode. A missing setting counts
@@ -389,26 +388,26 @@ public class MyGUI : MonoBehaviour
 		switch (Track.subFigure)
 		{
 			case subFigureEnum.BIG:
-				GUI.DrawTexture(new Rect((Screen.width - subFigureWidth) / 2, figureSize, subFigureWidth, subFigureHeight), subFigureTextures.GetValue(0) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - subFigureWidth) / 2, figureSize, subFigureWidth, subFigureHeight), subFigureTextures[0]);
 				break;
 			case subFigureEnum.MID:
-				GUI.DrawTexture(new Rect((Screen.width - subFigureWidth) / 2, figureSize, subFigureWidth, subFigureHeight), subFigureTextures.GetValue(1) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - subFigureWidth) / 2, figureSize, subFigureWidth, subFigureHeight), subFigureTextures[1]);
 				break;
 			case subFigureEnum.SMALL:
-				GUI.DrawTexture(new Rect((Screen.width - subFigureWidth) / 2, figureSize, subFigureWidth, subFigureHeight), subFigureTextures.GetValue(2) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - subFigureWidth) / 2, figureSize, subFigureWidth, subFigureHeight), subFigureTextures[2]);
 				break;
 			case subFigureEnum.STOP:
-				GUI.DrawTexture(new Rect((Screen.width - subFigureWidth) / 2, figureSize, subFigureWidth, subFigureHeight), subFigureTextures.GetValue(3) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - subFigureWidth) / 2, figureSize, subFigureWidth, subFigureHeight), subFigureTextures[3]);
 				break;
 			case subFigureEnum.ROLL_R:
-				GUI.DrawTexture(new Rect((Screen.width - subFigureWidth) / 2, figureSize, subFigureWidth, subFigureHeight), subFigureTextures.GetValue(4) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - subFigureWidth) / 2, figureSize, subFigureWidth, subFigureHeight), subFigureTextures[4]);
 				break;
 			case subFigureEnum.ROLL_L:
-				GUI.DrawTexture(new Rect((Screen.width - subFigureWidth) / 2, figureSize, subFigureWidth, subFigureHeight), subFigureTextures.GetValue(5) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - subFigureWidth) / 2, figureSize, subFigureWidth, subFigureHeight), subFigureTextures[5]);
 				break;
 		}
 		// This is drawn before the current figure icon so the icon sits on top of it.
-		GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), successTextures.GetValue(0) as Texture);
+		GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), successTextures[0]);
 		// When the active figure changes, the one just left becomes figureWin. It stays on screen
 		// until the next change. It starts as NOTHING, so nothing is shown before the first
 		// change.
@@ -421,61 +420,59 @@ public class MyGUI : MonoBehaviour
 		{
 			// The previous figure is drawn half transparent left of centre. Alpha is reset to 1
 			// before the success or fail mark goes over it.
-			float alpha = 0.5f;
 			Color tempColor = GUI.color;
-			tempColor.a = alpha;
+			tempColor.a = 0.5f;
 			GUI.color = tempColor;
 			switch (figureWin)
 			{
 				case figure.YELLOW_GATE:
-					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures.GetValue(0) as Texture);
+					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures[0]);
 					break;
 				case figure.RED_GATE:
-					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures.GetValue(1) as Texture);
+					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures[1]);
 					break;
 				case figure.HALF_CUBAN_8:
-					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures.GetValue(2) as Texture);
+					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures[2]);
 					break;
 				case figure.CUBAN_8:
-					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures.GetValue(3) as Texture);
+					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures[3]);
 					break;
 				case figure.HUMMERHEAD:
-					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures.GetValue(4) as Texture);
+					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures[4]);
 					break;
 				case figure.HUMPTY_DUMPTY:
-					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures.GetValue(5) as Texture);
+					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures[5]);
 					break;
 				case figure.IMMELMAN:
-					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures.GetValue(6) as Texture);
+					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures[6]);
 					break;
 				case figure.LOOP:
-					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures.GetValue(7) as Texture);
+					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures[7]);
 					break;
 				case figure.ROLL_L:
-					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures.GetValue(8) as Texture);
+					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures[8]);
 					break;
 				// Left and right rolls share one icon.
 				case figure.ROLL_R:
-					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures.GetValue(8) as Texture);
+					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures[8]);
 					break;
 				case figure.FINISH:
-					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures.GetValue(9) as Texture);
+					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures[9]);
 					break;
 				case figure.P_LOOP:
-					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures.GetValue(10) as Texture);
+					GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), figureTextures[10]);
 					break;
 			}
-			alpha = 1;
 			tempColor = GUI.color;
-			tempColor.a = alpha;
+			tempColor.a = 1;
 			GUI.color = tempColor;
 			if (Track.success)
 			{
-				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), successTextures.GetValue(1) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), successTextures[1]);
 			}
 			else
 			{
-				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), successTextures.GetValue(2) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2 - figureSize, 10, figureSize, figureSize), successTextures[2]);
 			}
 		}
 		// figureTextures needs at least 11 entries, subFigureTextures 6 and successTextures 3, or
@@ -483,56 +480,56 @@ public class MyGUI : MonoBehaviour
 		switch (Track.figureActive)
 		{
 			case figure.YELLOW_GATE:
-				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures.GetValue(0) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures[0]);
 				DrawArrow(yellowGate, yellowArrow);
 				break;
 			case figure.RED_GATE:
-				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures.GetValue(1) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures[1]);
 				DrawArrow(redGate, redArrow);
 				break;
 			case figure.HALF_CUBAN_8:
-				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures.GetValue(2) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures[2]);
 				break;
 			case figure.CUBAN_8:
-				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures.GetValue(3) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures[3]);
 				break;
 			case figure.HUMMERHEAD:
-				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures.GetValue(4) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures[4]);
 				break;
 			case figure.HUMPTY_DUMPTY:
-				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures.GetValue(5) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures[5]);
 				break;
 			case figure.IMMELMAN:
-				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures.GetValue(6) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures[6]);
 				break;
 			case figure.LOOP:
-				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures.GetValue(7) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures[7]);
 				break;
 			case figure.ROLL_L:
-				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures.GetValue(8) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures[8]);
 				break;
 			case figure.ROLL_R:
-				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures.GetValue(8) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures[8]);
 				break;
 			case figure.FINISH:
-				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures.GetValue(9) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures[9]);
 				break;
 			case figure.P_LOOP:
-				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures.GetValue(10) as Texture);
+				GUI.DrawTexture(new Rect((Screen.width - figureSize) / 2, 10, figureSize, figureSize), figureTextures[10]);
 				break;
 		}
 		if (loadingFlag)
 		{
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), dimmTexture, ScaleMode.StretchToFill);
-			Matrix4x4 matrix__ = GUI.matrix;
-			Vector2 pivotPoint_ = new Vector2((int)(Screen.width / 2), (int)(Screen.height / 2));
-			GUIUtility.RotateAroundPivot(rotationAngle, pivotPoint_);
+			Matrix4x4 spinnerMatrix = GUI.matrix;
+			Vector2 spinnerPivot = new Vector2(Screen.width / 2, Screen.height / 2);
+			GUIUtility.RotateAroundPivot(rotationAngle, spinnerPivot);
 			Rect spinnerPosition = new Rect(Screen.width / 2 - 38, Screen.height / 2 - 38, 76, 76);
 			GUI.DrawTexture(spinnerPosition, spinnerTexture, ScaleMode.ScaleToFit);
 			// The spinner advances 1 degree per OnGUI call, so its speed follows the GUI event
 			// rate, not time.
 			rotationAngle += 1;
-			GUI.matrix = matrix__;
+			GUI.matrix = spinnerMatrix;
 		}
 	}
 
@@ -564,14 +561,14 @@ public class MyGUI : MonoBehaviour
 		position.x = Mathf.Clamp(position.x, -Screen.width / 2, Screen.width / 2 - arrowSize);
 		// Screen y grows upward and GUI y grows downward, so the value is negated after clamping.
 		position.y = -Mathf.Clamp(position.y, -Screen.height / 2 + arrowSize, Screen.height / 2);
-		Matrix4x4 matrix_ = GUI.matrix;
+		Matrix4x4 savedMatrix = GUI.matrix;
 		Vector2 pivotPoint = new Vector2(position.x + (Screen.width + arrowSize) / 2, position.y + (Screen.height + arrowSize) / 2);
 		// The arrow turns to face along the centre-to-gate vector. A gate straight above the
 		// centre gives 0 degrees.
 		float angle = Mathf.Rad2Deg * -Mathf.Atan2(position.x, position.y);
 		GUIUtility.RotateAroundPivot(angle, pivotPoint);
 		GUI.DrawTexture(new Rect(position.x + Screen.width / 2, position.y + Screen.height / 2, arrowSize, arrowSize), arrow);
-		GUI.matrix = matrix_;
+		GUI.matrix = savedMatrix;
 	}
 
 	public virtual IEnumerator asyncLoadLevel(string level)
@@ -584,21 +581,16 @@ public class MyGUI : MonoBehaviour
 
 	public virtual void SaveScore()
 	{
-		float scoreLast;
-		scoreLast = 0f;
 		// The key is the scene name joined with the username, so each track and player keeps a
 		// separate best time.
-		scoreLast = PlayerPrefs.GetFloat(RuntimeServices.op_Addition(Application.loadedLevelName, PlayerPrefs.GetString("username", string.Empty)), 0f);
+		float scoreLast = PlayerPrefs.GetFloat(Application.loadedLevelName + PlayerPrefs.GetString("username", string.Empty), 0f);
 		// A stored 0 means no time yet. A new time replaces the old one only if it is strictly
 		// lower.
 		if (scoreLast != 0 && Track.timer >= scoreLast)
 		{
 			return;
 		}
-		PlayerPrefs.SetFloat(RuntimeServices.op_Addition(Application.loadedLevelName, PlayerPrefs.GetString("username", string.Empty)), Track.timer);
-		print(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("spemio u ", Application.loadedLevelName), PlayerPrefs.GetString("username", string.Empty)), " "), Track.timer.ToString()));
-	}
-	public virtual void Main()
-	{
+		PlayerPrefs.SetFloat(Application.loadedLevelName + PlayerPrefs.GetString("username", string.Empty), Track.timer);
+		print("spemio u " + Application.loadedLevelName + PlayerPrefs.GetString("username", string.Empty) + " " + Track.timer.ToString());
 	}
 }
