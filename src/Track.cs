@@ -42,7 +42,7 @@ public class Track : MonoBehaviour {
 	/// </summary>
 	[System.NonSerialized] public static int penal;
 	
-	Vector3 rotationAngle;
+	Vector3 rightAtVertical;
 	
 	public virtual void  Awake() {
 		figureActive =  figures[0];
@@ -163,8 +163,6 @@ public class Track : MonoBehaviour {
 	}
 	
 	public virtual void  Figure(figure currentFigure) {
-		figureSuccess succ = new figureSuccess();
-		
 		switch (currentFigure) {
 		case figure.START:
 			return;
@@ -188,40 +186,31 @@ public class Track : MonoBehaviour {
 				subFigure = subFigureEnum.NOTHING;
 			break;
 		case figure.LOOP:
-			succ = Loop();
-			CheckFigure(succ);
+			CheckFigure(Loop());
 			break;
 		case figure.ROLL_L:
-			succ = RollLeft();
-			CheckFigure(succ);
+			CheckFigure(RollLeft());
 			break;
 		case figure.ROLL_R:
-			succ = RollRight();
-			CheckFigure(succ);
+			CheckFigure(RollRight());
 			break;
 		case figure.P_LOOP:
-			succ = PLoop();
-			CheckFigure(succ);
+			CheckFigure(PLoop());
 			break;
 		case figure.HUMMERHEAD:
-			succ = HummerHead();
-			CheckFigure(succ);
+			CheckFigure(HummerHead());
 			break;
 		case figure.IMMELMAN:
-			succ = Immelman();
-			CheckFigure(succ);
+			CheckFigure(Immelman());
 			break;
 		case figure.CUBAN_8:
-			succ = Cuban8();
-			CheckFigure(succ);
+			CheckFigure(Cuban8());
 			break;
 		case figure.HALF_CUBAN_8:
-			succ = HalfCuban8();
-			CheckFigure(succ);
+			CheckFigure(HalfCuban8());
 			break;
 		case figure.HUMPTY_DUMPTY:
-			succ = HumptyDumpty();
-			CheckFigure(succ);
+			CheckFigure(HumptyDumpty());
 			break;
 		case figure.YELLOW_GATE:
 			subFigure = subFigureEnum.NOTHING;
@@ -321,7 +310,7 @@ public class Track : MonoBehaviour {
 	
 	//ROLL LEFT
 	public virtual figureSuccess RollLeft() {
-		figureSuccess succ = new figureSuccess();
+		figureSuccess succ = figureSuccess.OK;
 		
 		switch (figureStatus) {
 		case 0:
@@ -366,7 +355,7 @@ public class Track : MonoBehaviour {
 	
 	//ROLL RIGHT
 	public virtual figureSuccess RollRight() {
-		figureSuccess succ = new figureSuccess();
+		figureSuccess succ = figureSuccess.OK;
 		
 		switch (figureStatus) {
 		case 0:
@@ -411,7 +400,7 @@ public class Track : MonoBehaviour {
 	
 	//LOOP
 	public virtual figureSuccess Loop() {
-		figureSuccess succ = new figureSuccess();
+		figureSuccess succ = figureSuccess.OK;
 		
 		switch (figureStatus) {
 		case 0:
@@ -509,7 +498,7 @@ public class Track : MonoBehaviour {
 	
 	//IMMELMAN
 	public virtual figureSuccess Immelman() {
-		figureSuccess succ = new figureSuccess();
+		figureSuccess succ = figureSuccess.OK;
 		
 		switch (figureStatus) {
 		case 0:
@@ -573,7 +562,7 @@ public class Track : MonoBehaviour {
 	
 	//HALF CUBAN 8
 	public virtual figureSuccess HalfCuban8() {
-		figureSuccess succ = new figureSuccess();
+		figureSuccess succ = figureSuccess.OK;
 		
 		switch (figureStatus) {
 		case 0:
@@ -652,7 +641,7 @@ public class Track : MonoBehaviour {
 	}
 	
 	public virtual figureSuccess HumptyDumpty() {
-		figureSuccess succ = new figureSuccess();
+		figureSuccess succ = figureSuccess.OK;
 		
 		switch (figureStatus) {
 		case 0:
@@ -746,8 +735,7 @@ public class Track : MonoBehaviour {
 	
 	//HUMMERHEAD
 	public virtual figureSuccess HummerHead() {
-		bool stallingFlag = true;
-		figureSuccess succ = new figureSuccess();
+		figureSuccess succ = figureSuccess.OK;
 		
 		switch (figureStatus) {
 		case 0:
@@ -790,7 +778,7 @@ public class Track : MonoBehaviour {
 			subFigure = subFigureEnum.STOP;
 			if(!VerticalRise() && !Rise())
 				figureStatus = 0;
-			else if(NewControls.stallingFlag==stallingFlag)
+			else if(NewControls.stallingFlag)
 				figureStatus++;
 			break;
 		case 5:
@@ -805,7 +793,7 @@ public class Track : MonoBehaviour {
 	
 	//P-LOOP
 	public virtual figureSuccess PLoop() {
-		figureSuccess succ = new figureSuccess();
+		figureSuccess succ = figureSuccess.OK;
 		
 		switch (figureStatus) {
 		case 0:
@@ -845,7 +833,7 @@ public class Track : MonoBehaviour {
 			{
 				// The wing's right vector is recorded at the vertical, and the next step needs it to
 				// turn more than 160 degrees. That is about a half roll around the vertical line.
-				rotationAngle = airplane.transform.right;
+				rightAtVertical = airplane.transform.right;
 				figureStatus++;
 			}
 			
@@ -855,7 +843,7 @@ public class Track : MonoBehaviour {
 			if(!VerticalRise() && !Rise())
 				succ = figureSuccess.FAIL;
 			
-			else if(Mathf.Abs(Vector3.Angle(rotationAngle, airplane.transform.right))>160)	
+			else if(Mathf.Abs(Vector3.Angle(rightAtVertical, airplane.transform.right))>160)	
 				figureStatus++;
 			
 			break;
@@ -941,7 +929,7 @@ public class Track : MonoBehaviour {
 	
 	//CUBAN 8
 	public virtual figureSuccess Cuban8() {
-		figureSuccess succ = new figureSuccess();
+		figureSuccess succ = figureSuccess.OK;
 		
 		switch (figureStatus) {
 		case 0:
@@ -1130,17 +1118,17 @@ public class Track : MonoBehaviour {
 	/// This is true only for a strictly negative local x rate. A zero rate counts as not pulling.
 	/// </summary>
 	public virtual bool PositiveLoop() {
-		return (localAngularVelocity.x>=0 ? false : true);
+		return localAngularVelocity.x < 0;
 	}
 	
 	/// <summary>
 	/// This is true only for a strictly positive local z rate.
 	/// </summary>
 	public virtual bool LeftRoll() {
-		return (localAngularVelocity.z<=0 ? false : true);
+		return localAngularVelocity.z > 0;
 	}
 	
 	public virtual bool FlyStraight() {
-		return (!(localAngularVelocity.x <= -0.1f  || localAngularVelocity.x >= 0.1f) ? true : false);
+		return !(localAngularVelocity.x <= -0.1f  || localAngularVelocity.x >= 0.1f);
 	}
 }
