@@ -103,9 +103,9 @@ public class Controls : MonoBehaviour {
 			
 //rudder aka drag			
 			if(inputHorizontal<-0.1f)
-				rigidbody.AddRelativeTorque(Vector3.back * 2000 * inputHorizontal);//drag right//drag right//drag right//drag right//drag right//drag right//drag right
+				rigidbody.AddRelativeTorque(Vector3.back * 2000 * inputHorizontal);//drag right
 			else if(inputHorizontal>0.1f)		
-				rigidbody.AddRelativeTorque(Vector3.back * 2000 * inputHorizontal);//drag left//drag left//drag left//drag left//drag left//drag left//drag left//drag left
+				rigidbody.AddRelativeTorque(Vector3.back * 2000 * inputHorizontal);//drag left
 
 //elevator aka pitch/nose up down
 			if(Mathf.Abs(inputVertical)>0.1f)

@@ -49,32 +49,32 @@ public class Controls1 : MonoBehaviour {
 	}
 	
 	public virtual void FixedUpdate(){
-		float inputVertical;
-		float inputHorizontal = 0;
+		float inputVertical = 0;
+		float inputHorizontal;
 		// Keyboard control only applies on Windows; the tilt code below still runs afterwards.
 		if(Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer){
 			if(Input.GetButton("Fire1"))
 				startFlag = true;
-			inputVertical = Input.GetAxisRaw("Horizontal");
-			if(inputVertical<0)
-				rigidbody.AddRelativeTorque(Vector3.back * 5000 * inputVertical);//roll left//roll left//roll left//roll left//roll left//roll left//roll left
-			else if(inputVertical>0)		
-				rigidbody.AddRelativeTorque(Vector3.back * 5000 * inputVertical);//roll right//roll right//roll right//roll right//roll right//roll right//roll right
+			inputHorizontal = Input.GetAxisRaw("Horizontal");
+			if(inputHorizontal<0)
+				rigidbody.AddRelativeTorque(Vector3.back * 5000 * inputHorizontal);//roll left
+			else if(inputHorizontal>0)		
+				rigidbody.AddRelativeTorque(Vector3.back * 5000 * inputHorizontal);//roll right
 
-			inputHorizontal = Input.GetAxisRaw("Vertical");
+			inputVertical = Input.GetAxisRaw("Vertical");
 			if(verticalAngle < maxVerticalAngle) {
-			rigidbody.AddRelativeTorque(Vector3.right * 10000 * inputHorizontal);//up down//up down//up down//up down//up down//up down//up down
+			rigidbody.AddRelativeTorque(Vector3.right * 10000 * inputVertical);//up down
 			}
 		}
-		// roll keeps its Vertical-axis value only while tilt x is between -0.8 and -0.4; outside
+		// pitch keeps its Vertical-axis value only while tilt x is between -0.8 and -0.4; outside
 		// that band it becomes 1 or -1.
-		var roll = inputHorizontal;
+		var pitch = inputVertical;
 		inputVertical = Input.acceleration.x; 
 		inputHorizontal =  -Input.acceleration.y;
 		if (inputVertical > -0.4f){
-			roll = 1;
+			pitch = 1;
 		} else if (inputVertical < -0.8f) {
-			roll = -1;
+			pitch = -1;
 		}
 		
 		var throttle = 0;
@@ -98,7 +98,7 @@ public class Controls1 : MonoBehaviour {
 		else if(inputHorizontal>0.1f)		
 			rigidbody.AddRelativeTorque(Vector3.back * 5000 * inputHorizontal);
 			
-		rigidbody.AddRelativeTorque(Vector3.right * 10000 * roll);
+		rigidbody.AddRelativeTorque(Vector3.right * 10000 * pitch);
 	}
 	
 	/// <summary>

@@ -17,8 +17,8 @@ public class Explode : MonoBehaviour {
 	/// </summary>
 	public virtual void  DisableRender (){
 		var renders = GetComponentsInChildren(typeof(Renderer));
-		foreach(Renderer ua in renders)
-			ua.enabled = false;
+		foreach(Renderer r in renders)
+			r.enabled = false;
 	}
 	
 }

@@ -47,10 +47,10 @@ public class FileRead : MonoBehaviour {
 		string trimmedString;
 		// Drops the first and last characters, the brackets around the values.
 		trimmedString = sourceString.Substring(1,sourceString.Length-2);
-		string[] temp = trimmedString.Split(","[0]);
-		vec3.x = UnityBuiltins.parseFloat(temp[0]);
-		vec3.y = UnityBuiltins.parseFloat(temp[1]);
-		vec3.z = UnityBuiltins.parseFloat(temp[2]);
+		string[] values = trimmedString.Split(","[0]);
+		vec3.x = UnityBuiltins.parseFloat(values[0]);
+		vec3.y = UnityBuiltins.parseFloat(values[1]);
+		vec3.z = UnityBuiltins.parseFloat(values[2]);
 		return vec3;
 	}
 	
@@ -58,11 +58,11 @@ public class FileRead : MonoBehaviour {
 		Quaternion quat = new Quaternion();
 		string trimmedString;
 		trimmedString = sourceString.Substring(1,sourceString.Length-2);
-		string[] temp = trimmedString.Split(","[0]);
-		quat.x = UnityBuiltins.parseFloat(temp[0]);
-		quat.y = UnityBuiltins.parseFloat(temp[1]);
-		quat.z = UnityBuiltins.parseFloat(temp[2]);
-		quat.w = UnityBuiltins.parseFloat(temp[3]);
+		string[] values = trimmedString.Split(","[0]);
+		quat.x = UnityBuiltins.parseFloat(values[0]);
+		quat.y = UnityBuiltins.parseFloat(values[1]);
+		quat.z = UnityBuiltins.parseFloat(values[2]);
+		quat.w = UnityBuiltins.parseFloat(values[3]);
 		return quat;
 	}
 	

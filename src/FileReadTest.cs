@@ -43,10 +43,10 @@ public class FileReadTest : MonoBehaviour {
 		Vector3 vec3 = new Vector3();
 		string trimmedString;
 		trimmedString = sourceString.Substring(1,sourceString.Length-2);
-		string[] temp = trimmedString.Split(","[0]);
-		vec3.x = UnityBuiltins.parseFloat(temp[0]);
-		vec3.y = UnityBuiltins.parseFloat(temp[1]);
-		vec3.z = UnityBuiltins.parseFloat(temp[2]);
+		string[] values = trimmedString.Split(","[0]);
+		vec3.x = UnityBuiltins.parseFloat(values[0]);
+		vec3.y = UnityBuiltins.parseFloat(values[1]);
+		vec3.z = UnityBuiltins.parseFloat(values[2]);
 		return vec3;
 	}
 	
@@ -54,11 +54,11 @@ public class FileReadTest : MonoBehaviour {
 		Quaternion quat = new Quaternion();
 		string trimmedString;
 		trimmedString = sourceString.Substring(1,sourceString.Length-2);
-		string[] temp = trimmedString.Split(","[0]);
-		quat.x = UnityBuiltins.parseFloat(temp[0]);
-		quat.y = UnityBuiltins.parseFloat(temp[1]);
-		quat.z = UnityBuiltins.parseFloat(temp[2]);
-		quat.w = UnityBuiltins.parseFloat(temp[3]);
+		string[] values = trimmedString.Split(","[0]);
+		quat.x = UnityBuiltins.parseFloat(values[0]);
+		quat.y = UnityBuiltins.parseFloat(values[1]);
+		quat.z = UnityBuiltins.parseFloat(values[2]);
+		quat.w = UnityBuiltins.parseFloat(values[3]);
 		return quat;
 	}
 	

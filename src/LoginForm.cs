@@ -96,7 +96,7 @@ public class LoginForm : MonoBehaviour
 
     public virtual IEnumerator Login()
     {
-        string registration_url = "http://www.game-portal.example/game/login.php?username=" + WWW.EscapeURL(username);
+        string login_url = "http://www.game-portal.example/game/login.php?username=" + WWW.EscapeURL(username);
         WWWForm form = new WWWForm();
         form.AddField("name", "value");
         form.AddField("password", password);
@@ -106,7 +106,7 @@ public class LoginForm : MonoBehaviour
 
         headers["Authorization"] = "Basic " + System.Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("<auth-user>" + ":" + "<auth-password>"));
 
-        WWW download = new WWW(registration_url, rawData, headers);
+        WWW download = new WWW(login_url, rawData, headers);
 
         loadingFlag = true;
         yield return download;

@@ -148,9 +148,9 @@ public class NewControls2 : MonoBehaviour
 				var rollAngle = transform.rotation.eulerAngles.z;
 				yawAngleOffset = -(Mathf.Sin(0.017453292f * rollAngle) * 0.4f);
 				var yawAngle = Mathf.Lerp(rigidbody.angularVelocity.y, rigidbody.angularVelocity.y + yawAngleOffset, Time.deltaTime * 10);
-				var velocity = rigidbody.angularVelocity;
-				velocity.y = yawAngle;
-				rigidbody.angularVelocity = velocity;
+				var angularVelocity = rigidbody.angularVelocity;
+				angularVelocity.y = yawAngle;
+				rigidbody.angularVelocity = angularVelocity;
 			}
 			
 			if (!(OnGround.triggered))

@@ -88,8 +88,8 @@ public class RegistrationMenu : MonoBehaviour
 			//Dimming background
 			GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height),dimmTexture,ScaleMode.StretchToFill);
 			Matrix4x4 orig = GUI.matrix;
-			Vector2 knockbackPivot = new Vector2(Screen.width/2,Screen.height/2);
-			GUIUtility.RotateAroundPivot(rotationAngle,knockbackPivot);
+			Vector2 pivot = new Vector2(Screen.width/2,Screen.height/2);
+			GUIUtility.RotateAroundPivot(rotationAngle,pivot);
 			Rect spinnerRect = new Rect(Screen.width/2 - 38, Screen.height/2 - 38, 76,76);
 			GUI.DrawTexture(spinnerRect,spinnerTexture,ScaleMode.ScaleToFit);
 			rotationAngle+=1;

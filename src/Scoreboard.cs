@@ -66,21 +66,21 @@ public class Scoreboard : MonoBehaviour
 			yield break;
 		}
 		scoreboardText = download.text;
-		String[] tempLines = scoreboardText.Split("\n"[0]);
+		String[] lines = scoreboardText.Split("\n"[0]);
 		int i=0;
-		foreach(String s in tempLines){
-			String[] temp = s.Split("\t"[0]);
-			if(temp.Length >= 3){
-				names[i] = temp[1];
-				float time = System.Convert.ToInt32(temp[2]);
+		foreach(String s in lines){
+			String[] fields = s.Split("\t"[0]);
+			if(fields.Length >= 3){
+				names[i] = fields[1];
+				float time = System.Convert.ToInt32(fields[2]);
 				time/=1000;
 				int minutes = (int)(time/60);
 				float seconds = time%60;
 				String timeString = minutes.ToString("00.")+":"+seconds.ToString("00.00");
 				scores[i] = timeString;
-				positions[i] = temp[0];
-				if(temp.Length==4)
-					types[i] = temp[3];
+				positions[i] = fields[0];
+				if(fields.Length==4)
+					types[i] = fields[3];
 				if(i<9)
 					i++;
 				else
@@ -119,8 +119,8 @@ public class Scoreboard : MonoBehaviour
 			//Dimming background
 			GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height),dimmTexture,ScaleMode.StretchToFill);
 			Matrix4x4 orig = GUI.matrix;
-			Vector2 knockbackPivot = new Vector2(Screen.width/2,Screen.height/2);
-			GUIUtility.RotateAroundPivot(rotationAngle,knockbackPivot);
+			Vector2 pivot = new Vector2(Screen.width/2,Screen.height/2);
+			GUIUtility.RotateAroundPivot(rotationAngle,pivot);
 			Rect spinnerRect = new Rect(Screen.width/2 - 38, Screen.height/2 - 38, 76,76);
 			GUI.DrawTexture(spinnerRect,spinnerTexture,ScaleMode.ScaleToFit);
 			rotationAngle+=1;

@@ -32,7 +32,7 @@ public class TutorialGUI : MonoBehaviour {
 	void Start(){
 		// The option is stored per scene under the scene name; anything other than 1, including no
 		// saved value, reads as off.
-		toggle 		= (PlayerPrefs.GetInt(Application.loadedLevelName, 0)!=1)?false:true;
+		toggle 		= PlayerPrefs.GetInt(Application.loadedLevelName, 0) == 1;
 		newToggle 	= toggle;
 
 		// Every size is authored for a 960-pixel-wide screen; on a 1920-wide screen k is 2, so the
@@ -104,15 +104,15 @@ public class TutorialGUI : MonoBehaviour {
 		if (loadingFlag) {
 			GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), dimmTexture, ScaleMode.StretchToFill);
 			// The GUI matrix is saved and restored so the rotation applies only to the spinner.
-			Matrix4x4 temp = GUI.matrix;
+			Matrix4x4 savedMatrix = GUI.matrix;
 			Vector2 pivot = new Vector2(Screen.width/2, Screen.height/2);
 			GUIUtility.RotateAroundPivot(rotationAngle, pivot);
-			Rect abc = new Rect(Screen.width/2-38,Screen.height/2-38,76,76);
-			GUI.DrawTexture(abc, spinnerTexture, ScaleMode.ScaleToFit);
+			Rect spinnerRect = new Rect(Screen.width/2-38,Screen.height/2-38,76,76);
+			GUI.DrawTexture(spinnerRect, spinnerTexture, ScaleMode.ScaleToFit);
 			// The angle grows once per OnGUI call, so spin speed depends on how often the GUI is
 			// drawn.
 			rotationAngle++;
-			GUI.matrix = temp;
+			GUI.matrix = savedMatrix;
 		}
 		
 	}
