@@ -10,7 +10,7 @@ public class CameraHangar : MonoBehaviour {
 	
 	public virtual void  Update (){
 		// This moves the main camera, not the object this script is attached to.
-		Camera.main.transform.LookAt((target));
+		Camera.main.transform.LookAt(target);
 	}
 	
 }

@@ -21,7 +21,7 @@ public class MyCameraFollow : MonoBehaviour {
 	public virtual void  Start()
 	{
 		target = AirplaneChooser.airplane.transform;
-        Screen.sleepTimeout = (int) SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
 	
 	private Vector3 velocity = Vector3.zero;

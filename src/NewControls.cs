@@ -137,9 +137,8 @@ public class NewControls : MonoBehaviour
 			// banked plane turns; sin of roll times 0.4 gives up to 0.4 rad/s.
 			if (Mathf.Abs(kHorizontal) < 0.1f && kVertical == 0)
 			{
-				var yawAngleOffset = 0.0f; 
 				var rollAngle = transform.rotation.eulerAngles.z;
-				yawAngleOffset = -(Mathf.Sin(0.017453292f * rollAngle) * 0.4f);
+				var yawAngleOffset = -(Mathf.Sin(Mathf.Deg2Rad * rollAngle) * 0.4f);
 				var yawAngle = Mathf.Lerp(rigidbody.angularVelocity.y, rigidbody.angularVelocity.y + yawAngleOffset, Time.deltaTime * 10);
 				
 				var angularVelocity = rigidbody.angularVelocity;
@@ -150,7 +149,7 @@ public class NewControls : MonoBehaviour
 			if (!OnGround.triggered)
 			{
 				var angle = transform.eulerAngles.x;
-				var sinAngle = Mathf.Sin(angle * 0.017453292f);
+				var sinAngle = Mathf.Sin(angle * Mathf.Deg2Rad);
 				// A nose-down attitude over about 11.5 degrees raises maxSpeed by up to 15.
 				if (sinAngle > 0.2f)
 					maxSpeed = constMaxSpeed + 15 * sinAngle;

@@ -144,9 +144,8 @@ public class NewControls2 : MonoBehaviour
 			
 			if (Mathf.Abs(kHorizontal) < 0.1f && kVertical == 0)
 			{
-				var yawAngleOffset = 0.0f; 
 				var rollAngle = transform.rotation.eulerAngles.z;
-				yawAngleOffset = -(Mathf.Sin(0.017453292f * rollAngle) * 0.4f);
+				var yawAngleOffset = -(Mathf.Sin(Mathf.Deg2Rad * rollAngle) * 0.4f);
 				var yawAngle = Mathf.Lerp(rigidbody.angularVelocity.y, rigidbody.angularVelocity.y + yawAngleOffset, Time.deltaTime * 10);
 				var angularVelocity = rigidbody.angularVelocity;
 				angularVelocity.y = yawAngle;
@@ -156,7 +155,7 @@ public class NewControls2 : MonoBehaviour
 			if (!(OnGround.triggered))
 			{
 				var angle = transform.eulerAngles.x;
-				var sinAngle = Mathf.Sin(angle * 0.017453292f);
+				var sinAngle = Mathf.Sin(angle * Mathf.Deg2Rad);
 				// maxSpeed is overwritten with 45 in flight, so the inspector value only matters
 				// for the values worked out in Start.
 				if (sinAngle > 0.2f)

@@ -148,7 +148,7 @@ public class SelectTown : MonoBehaviour
         GUI.enabled = true;
 
         // Center image
-        lerp = Mathf.Lerp(lerp, (float)selectedTown, Time.deltaTime * 2);
+        lerp = Mathf.Lerp(lerp, selectedTown, Time.deltaTime * 2);
         GUI.BeginGroup(new Rect(0, (Screen.height - townHeight) / 2, Screen.width, townHeight));
         for (int i = 0; i < towns.Length; i++)
         {

@@ -26,7 +26,7 @@ public class fps : MonoBehaviour {
 		if( timeleft <= 0.0 ){
 
 			// Shown with two decimals, then the interval restarts.
-			guiText.text = ""+(accum/frames).ToString("f2");
+			guiText.text = (accum/frames).ToString("f2");
 			timeleft = updateInterval;
 			accum = 0.0f;
 			frames = 0;

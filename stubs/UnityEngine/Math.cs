@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public static class Mathf
 	{
-		public const float Rad2Deg = 57.29578f, Deg2Rad = 0.01745329f;
+		public const float Rad2Deg = 57.29578f, Deg2Rad = 0.0174532924f;
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0, 1); }
