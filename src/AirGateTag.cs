@@ -9,9 +9,6 @@ public class AirGateTag : MonoBehaviour {
 	
 	private Track track;
 	
-	public AirGateTag (){
-	}
-	
 	public virtual void  Start (){
 		// Needs trackObject to carry a Track component, since OnTriggerEnter calls track.Next
 		// without a null check.

@@ -20,9 +20,6 @@ public class AirspeedGUI : MonoBehaviour {
 	
 	private float size;
 	
-	public AirspeedGUI (){
-	}
-	
 	public virtual void  Start (){
 		 // The gauge is a third of the screen height less 20, in the top right corner with a 10
 		 // pixel margin; for example, a height of 600 gives a size of 180.

@@ -28,9 +28,6 @@ public class AltimeterGUI : MonoBehaviour {
 	
 	private GUIStyle textStyle;
 	
-	public AltimeterGUI (){
-	}
-	
 	public virtual void  Start (){
 		 size = Screen.height / 3 - 20;
 		 x = 10;

@@ -27,9 +27,6 @@ public class AltimeterGUI1 : MonoBehaviour {
 	
 	private GUIStyle textStyle;
 	
-	public AltimeterGUI1 (){
-	}
-	
 	/// <summary>
 	/// Everything is laid out on a 128-unit grid and scaled by retina; for example, at a scale of
 	/// 1.4 the dial is about 179 pixels.

@@ -3,9 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public class BackButton : MonoBehaviour {
 	
-	public BackButton (){
-	}
-	
 	public virtual void  Update (){
 
 		// On Android, Escape is the hardware back key, so this quits the app.

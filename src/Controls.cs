@@ -33,12 +33,6 @@ public class Controls : MonoBehaviour {
 	[System.NonSerialized]
 	public static bool inAirFlag;
 	
-	public Controls (){
-	}
-	
-	static Controls (){
-	}
-	
 	public virtual void  Start (){
 		// These values overwrite whatever is set in the Inspector.
 		maxSpeed = 80;

@@ -5,9 +5,6 @@ public class DebugData : MonoBehaviour {
 	
 	public GUIText text;
 	
-	public DebugData (){
-	}
-	
 	public virtual void  Start (){
 	}
 	

@@ -6,9 +6,6 @@ public class Explode : MonoBehaviour {
 	
 	public GameObject explosion;
 	
-	public Explode (){
-	}
-	
 	public virtual void  Update (){
 	}
 	

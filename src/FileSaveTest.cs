@@ -6,9 +6,6 @@ public class FileSaveTest : MonoBehaviour {
 	
 	public int count;
 	
-	public FileSaveTest (){
-	}
-	
 	public virtual void  Start (){
 		// Each start uses a new file number, so runs never append to each other.
 		count = PlayerPrefs.GetInt("count",0);

@@ -14,8 +14,4 @@ public class Global : MonoBehaviour {
 	public static bool explode;
 	
 	
-	static Global (){
-		
-	}
-	
 }
