@@ -25,7 +25,7 @@ public class FileRead : MonoBehaviour {
 	
 	public virtual void  Read (){
 		// Split on newline only; any carriage returns stay at the ends of the third field.
-		var tutorialData = figures.text.Split("\n"[0]);
+		var tutorialData = figures.text.Split('\n');
 		position = new Vector3[tutorialData.Length];
 		rotation = new Quaternion[tutorialData.Length];
 		tutorialFigures = new string[tutorialData.Length];
@@ -33,7 +33,7 @@ public class FileRead : MonoBehaviour {
 		// The last line is skipped because the text ends with a newline, as the recorder writes
 		// it, so the last array slot keeps its default.
 		for(var i = 0; i < tutorialData.Length-1; i=i+1){
-			var dataSplit = tutorialData[i].Split("\t"[0]);
+			var dataSplit = tutorialData[i].Split('\t');
 			position[i] = parseVector3(dataSplit[0]);
 			rotation[i] = parseQuaternion(dataSplit[1]);
 			// Each line must contain (x,y,z), a tab, (x,y,z,w), a tab, then the figure name, or
@@ -44,10 +44,9 @@ public class FileRead : MonoBehaviour {
 	
 	public virtual Vector3 parseVector3 ( string sourceString  ){
 		Vector3 vec3 = new Vector3();
-		string trimmedString;
 		// Drops the first and last characters, the brackets around the values.
-		trimmedString = sourceString.Substring(1,sourceString.Length-2);
-		string[] values = trimmedString.Split(","[0]);
+		string trimmedString = sourceString.Substring(1,sourceString.Length-2);
+		string[] values = trimmedString.Split(',');
 		vec3.x = UnityBuiltins.parseFloat(values[0]);
 		vec3.y = UnityBuiltins.parseFloat(values[1]);
 		vec3.z = UnityBuiltins.parseFloat(values[2]);
@@ -56,9 +55,8 @@ public class FileRead : MonoBehaviour {
 	
 	public virtual Quaternion parseQuaternion ( string sourceString  ){
 		Quaternion quat = new Quaternion();
-		string trimmedString;
-		trimmedString = sourceString.Substring(1,sourceString.Length-2);
-		string[] values = trimmedString.Split(","[0]);
+		string trimmedString = sourceString.Substring(1,sourceString.Length-2);
+		string[] values = trimmedString.Split(',');
 		quat.x = UnityBuiltins.parseFloat(values[0]);
 		quat.y = UnityBuiltins.parseFloat(values[1]);
 		quat.z = UnityBuiltins.parseFloat(values[2]);

@@ -29,7 +29,7 @@ public class FileReadTest : MonoBehaviour {
 		
 		// ReadAllLines gives no empty trailing line, so every entry is parsed.
 		for(var i = 0; i < tutorialData.Length; i=i+1){
-			var dataSplit = tutorialData[i].Split("\t"[0]);
+			var dataSplit = tutorialData[i].Split('\t');
 			position[i] = parseVector3(dataSplit[0]);
 			rotation[i] = parseQuaternion(dataSplit[1]);
 			tutorialFigures[i] = dataSplit[2];
@@ -41,9 +41,8 @@ public class FileReadTest : MonoBehaviour {
 	
 	public virtual Vector3 parseVector3 ( string sourceString  ){
 		Vector3 vec3 = new Vector3();
-		string trimmedString;
-		trimmedString = sourceString.Substring(1,sourceString.Length-2);
-		string[] values = trimmedString.Split(","[0]);
+		string trimmedString = sourceString.Substring(1,sourceString.Length-2);
+		string[] values = trimmedString.Split(',');
 		vec3.x = UnityBuiltins.parseFloat(values[0]);
 		vec3.y = UnityBuiltins.parseFloat(values[1]);
 		vec3.z = UnityBuiltins.parseFloat(values[2]);
@@ -52,9 +51,8 @@ public class FileReadTest : MonoBehaviour {
 	
 	public virtual Quaternion parseQuaternion ( string sourceString  ){
 		Quaternion quat = new Quaternion();
-		string trimmedString;
-		trimmedString = sourceString.Substring(1,sourceString.Length-2);
-		string[] values = trimmedString.Split(","[0]);
+		string trimmedString = sourceString.Substring(1,sourceString.Length-2);
+		string[] values = trimmedString.Split(',');
 		quat.x = UnityBuiltins.parseFloat(values[0]);
 		quat.y = UnityBuiltins.parseFloat(values[1]);
 		quat.z = UnityBuiltins.parseFloat(values[2]);

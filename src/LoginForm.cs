@@ -58,7 +58,7 @@ public class LoginForm : MonoBehaviour
         username = GUI.TextField(new Rect(Screen.width * 0.4f, 0, textBox1.normal.background.width * k, textBox1.normal.background.height * k), username, textBox1);
 
         //Input 2
-        password = GUI.PasswordField(new Rect(Screen.width * 0.4f, topHeight / 2, textBox2.normal.background.width * k, textBox2.normal.background.height * k), password, "*"[0], textBox2);
+        password = GUI.PasswordField(new Rect(Screen.width * 0.4f, topHeight / 2, textBox2.normal.background.width * k, textBox2.normal.background.height * k), password, '*', textBox2);
 
         GUI.EndGroup();
 

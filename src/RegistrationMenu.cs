@@ -58,8 +58,8 @@ public class RegistrationMenu : MonoBehaviour
 		GUI.Label (new Rect (0,topHeight/3,Screen.width*0.4f, topHeight/3), "Password", bigText);
 		GUI.Label (new Rect (0,2*topHeight/3,Screen.width*0.4f, topHeight/3), "Repeat password", bigText);
 		username = GUI.TextField (new Rect (Screen.width*0.4f,0, textBox1.normal.background.width * k,textBox1.normal.background.height *k), username,textBox1);
-		password = GUI.PasswordField (new Rect (Screen.width*0.4f,topHeight/3, textBox2.normal.background.width * k,textBox2.normal.background.height *k), password,"*"[0],textBox2);
-		passwordR = GUI.PasswordField (new Rect (Screen.width*0.4f,2*topHeight/3, textBox1.normal.background.width * k,textBox1.normal.background.height *k), passwordR,"*"[0],textBox1);
+		password = GUI.PasswordField (new Rect (Screen.width*0.4f,topHeight/3, textBox2.normal.background.width * k,textBox2.normal.background.height *k), password,'*',textBox2);
+		passwordR = GUI.PasswordField (new Rect (Screen.width*0.4f,2*topHeight/3, textBox1.normal.background.width * k,textBox1.normal.background.height *k), passwordR,'*',textBox1);
 		GUI.EndGroup ();
 		
 		//Bottom

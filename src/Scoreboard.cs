@@ -66,10 +66,10 @@ public class Scoreboard : MonoBehaviour
 			yield break;
 		}
 		scoreboardText = download.text;
-		String[] lines = scoreboardText.Split("\n"[0]);
+		String[] lines = scoreboardText.Split('\n');
 		int i=0;
 		foreach(String s in lines){
-			String[] fields = s.Split("\t"[0]);
+			String[] fields = s.Split('\t');
 			if(fields.Length >= 3){
 				names[i] = fields[1];
 				float time = System.Convert.ToInt32(fields[2]);
