@@ -11,12 +11,11 @@ public static class GameServer
 	{
 		var app = WebApplication.Create(args);
 		var users = new ConcurrentDictionary<string, string>();
-		var methods = new[] { "GET", "POST" };
 		app.MapPost("/game/register_user.php", ([FromQuery] string? username, [FromForm] string? password) =>
 			users.TryAdd(username ?? "", password ?? "") ? "<user inserted>" : "<user taken>").DisableAntiforgery();
 		app.MapPost("/game/login.php", ([FromQuery] string? username, [FromForm] string? password) =>
 			users.TryGetValue(username ?? "", out var known) && known == (password ?? "") ? "<login ok>" : "<login failed>").DisableAntiforgery();
-		app.MapMethods("/game/scoreboard.php", methods, () =>
+		app.MapMethods("/game/scoreboard.php", new[] { "GET", "POST" }, () =>
 			File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scoreboard.txt")));
 		return app;
 	}
